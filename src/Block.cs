@@ -170,7 +170,8 @@ public class Block : MonoBehaviour
     }
     public static int setListNumber(List<int> lst, List<int> ss)
     {
-        lst = ss;
+        lst.Clear();
+        lst.AddRange(ss);
         return ss.Count;
     }
 
