@@ -44,15 +44,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.time += Time.deltaTime;
-            for (bool more = true; more;)
-            {
-                more = false;
-                foreach (var script in All<MonoBehaviour>().Where(s => !s.started && s.isActiveAndEnabled))
-                {
-                    script.started = more = true;
-                    Call(script, "Start");
-                }
-            }
+            Starts();
             foreach (var script in All<MonoBehaviour>())
                 if (script.started && script.isActiveAndEnabled)
                     Call(script, "Update");
@@ -68,6 +60,21 @@ namespace UnityEngine
             destroyed.Clear();
             Input.touches.Clear();
             Input.keys.Clear();
+            Starts();
+        }
+
+        // Start, before its first Update, for each script that has become active.
+        static void Starts()
+        {
+            for (bool more = true; more;)
+            {
+                more = false;
+                foreach (var script in All<MonoBehaviour>().Where(s => !s.started && s.isActiveAndEnabled))
+                {
+                    script.started = more = true;
+                    Call(script, "Start");
+                }
+            }
         }
 
         public static void Wait(float seconds)
