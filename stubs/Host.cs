@@ -114,13 +114,14 @@ namespace UnityEngine
         public static List<string> Look()
         {
             var lines = new List<string>();
+            var camera = Camera.main;
             foreach (var go in Objects(false))
                 foreach (var c in go.components)
                 {
                     var shown = c is SpriteRenderer sr && sr.sprite != null ? Name(sr.sprite)
                         : c is Image image ? Name(image.sprite) + (image.fillAmount < 1 ? FormattableString.Invariant($" fill {image.fillAmount:0.###}") : "")
                         : c is Text text ? "\"" + text.text + "\"" : null;
-                    var p = c is SpriteRenderer ? Camera.main.WorldToScreenPoint(go.transform.position) : go.transform.position;
+                    var p = c is SpriteRenderer ? camera.WorldToScreenPoint(go.transform.position) : go.transform.position;
                     if (shown != null)
                         lines.Add(FormattableString.Invariant($"{go.name} {shown} {p.x:0},{p.y:0} {go.GetComponent<Animator>()?.current}").TrimEnd());
                 }
