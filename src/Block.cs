@@ -18,6 +18,7 @@ public class Block : MonoBehaviour
     public List<int> conditionList = new List<int>();
     public List<int> resultList = new List<int>();
     public List<Card> lstResultCard = new List<Card>();
+    bool inClick;
 
 
     GameObject conditionGen(int num, int pos)
@@ -118,7 +119,9 @@ public class Block : MonoBehaviour
     public IEnumerator doClick()
     {
         // Shows the pressed sprite for 0.2 s before the click is handled, then puts back the old
-        // one.
+        // one. A second tap meanwhile is ignored.
+        if (inClick) yield break;
+        inClick = true;
         var oldSp = sr.sprite;
         sr.sprite = Global.resLoadSprite("ImgGame/blockC");
         yield return new WaitForSeconds(0.2f);
@@ -126,6 +129,7 @@ public class Block : MonoBehaviour
         Mng.g.onClickBlock(this);
 
         sr.sprite = oldSp;
+        inClick = false;
     }
 
     void arrangeBalls()

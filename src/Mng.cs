@@ -140,6 +140,9 @@ public class Mng : MonoBehaviour
   }
   void onClickReload()
   {
+    // A running break would go on with the old stage's block and cards.
+    if (inBreaking) StopCoroutine(coBreak);
+    inBreaking = false;
     loadStage();
   }
   IEnumerator tutoStep(GameObject gameObj, UnityEngine.Vector4 v4, string msg)
@@ -304,7 +307,7 @@ public class Mng : MonoBehaviour
       var card = block.lstResultCard[d2];
       Debug.Log($"ani = {d1} {d2}");
       // The return exits Update, but this check is the last step anyway.
-      if (!card.isActiveAndEnabled) return;
+      if (!block.gameObject.activeSelf || !card.isActiveAndEnabled) return;
 
       card.aniRandom();
     }
@@ -437,6 +440,7 @@ public class Mng : MonoBehaviour
   }
   bool tutoNext = false;
   bool inBreaking = false;
+  Coroutine coBreak;
   /// <summary>
   /// Saves the current position first, so quitting mid stage resumes here. It also resets hearts to
   /// three and rebuilds the blocks from the level's JSON.
@@ -535,7 +539,7 @@ public class Mng : MonoBehaviour
       return;
     }
     inBreaking = true;
-    StartCoroutine(coBreakBlock(block));
+    coBreak = StartCoroutine(coBreakBlock(block));
   }
   IEnumerator coWarning(Block block)
   {

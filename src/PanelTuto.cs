@@ -18,6 +18,7 @@ public class PanelTuto : MonoBehaviour, IPointerClickHandler
   GameObject gameTxtMsg;
   TextMeshProUGUI txtMsg;
   Image imgTuto;
+  Sprite sprMask;
 
   UnityEngine.Events.UnityAction onAction;
   bool isScreenClick;
@@ -82,12 +83,12 @@ public class PanelTuto : MonoBehaviour, IPointerClickHandler
 
     Rect rc2;
     RectTransform rt = gobj.GetComponent<RectTransform>();
-    // UI objects are measured in screen space directly; sprites are projected from world space and
-    // sized by sprite pixels times the canvas scale.
+    // UI objects sit in screen space and are sized by canvas units times the canvas scale; sprites
+    // are projected from world space and sized by sprite pixels times the canvas scale.
     if (rt != null)
     {
       var v3 = gobj.transform.position;
-      var size = new Vector2(rt.rect.width, rt.rect.height);
+      var size = new Vector2(rt.rect.width * canvas.scaleFactor, rt.rect.height * canvas.scaleFactor);
       rc2 = new Rect(v3.x - size.x / 2, v3.y - size.y / 2, size.x, size.y);
 
     }
@@ -140,10 +141,19 @@ public class PanelTuto : MonoBehaviour, IPointerClickHandler
     {
       getY = texture.height - fromY;
     }
+    // A target wholly off screen, such as a block still sliding in, leaves no hole.
+    if (getX < 0) getX = 0;
+    if (getY < 0) getY = 0;
     texture.SetPixels(fromX, fromY, getX, getY, pixels2);
     texture.Apply();
 
-    imgBg.sprite = Global.texture2sprite(texture);
+    // The previous step's mask is released, or each step would keep a screen-sized texture.
+    if (sprMask != null)
+    {
+      Destroy(sprMask.texture);
+      Destroy(sprMask);
+    }
+    imgBg.sprite = sprMask = Global.texture2sprite(texture);
     imgBg.color = new Color(255, 255, 255, 255);
     txtMsg.text = msg;
 

@@ -21,8 +21,12 @@ namespace UnityEngine
             return go;
         }
 
-        // The object leaves the scene at the end of the frame.
-        public static void Destroy(GameObject obj) => Host.destroyed.Add(obj);
+        // A GameObject leaves the scene at the end of the frame; nothing else is kept.
+        public static void Destroy(Object obj)
+        {
+            if (obj is GameObject go)
+                Host.destroyed.Add(go);
+        }
     }
 
     public class GameObject : Object
@@ -110,7 +114,8 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
-        public void StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
+        public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
+        public void StopCoroutine(Coroutine routine) => Host.routines.RemoveAll(r => r.stack == routine);
         public static void print(object message) => Debug.Log(message);
 
         // A new instance of the same script with its public fields copied; lists and arrays are copied, not shared.
@@ -174,6 +179,9 @@ namespace UnityEngine
         internal bool Contains(Vector2 p) =>
             Math.Abs(p.x - position.x) <= sizeDelta.x / 2 && Math.Abs(p.y - position.y) <= sizeDelta.y / 2;
     }
+
+    // A running coroutine: its stack of nested routines.
+    public class Coroutine : Stack<IEnumerator> { }
 
     // A wait that a coroutine yields: it goes on while keepWaiting, checked once a frame.
     public class CustomYieldInstruction : IEnumerator

@@ -44,8 +44,9 @@ namespace UnityEngine
     {
         public Rect rect;
         public float pixelsPerUnit = 100;
+        public Texture2D texture;
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { rect = rect, name = "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = "" };
     }
 
     public enum TextureFormat { RGBA32 }

@@ -15,7 +15,7 @@ namespace UnityEngine
     {
         internal static List<Transform> roots = new List<Transform>();
         internal static List<GameObject> destroyed = new List<GameObject>();
-        static List<(MonoBehaviour owner, Stack<IEnumerator> stack)> routines = new List<(MonoBehaviour, Stack<IEnumerator>)>();
+        internal static List<(MonoBehaviour owner, Coroutine stack)> routines = new List<(MonoBehaviour, Coroutine)>();
         static bool loading;
 
         // The scene that SceneManager.LoadScene asked for, Application.Quit, and the exceptions
@@ -194,11 +194,13 @@ namespace UnityEngine
             }
         }
 
-        internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var stack = new Stack<IEnumerator>(new[] { routine });
+            var stack = new Coroutine();
+            stack.Push(routine);
             if (Step(stack))
                 routines.Add((owner, stack));
+            return stack;
         }
 
         // Runs a coroutine to its next wait; false once it has ended.

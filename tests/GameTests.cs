@@ -75,6 +75,9 @@ public class GameTests
     [Fact]
     public void Job2_TutorialWalksEightStepsAndTapsDoNotBreak()
     {
+        Host.Load(GameScene.Build);
+        Host.Click(540, 100);
+        Assert.Equal(0, Host.errors);
         Play(0, 0);
         var texts = new HashSet<string>();
         for (int i = 0; i < 8; i++)
@@ -107,6 +110,7 @@ public class GameTests
     {
         Play(0, 0);
         SkipTutorial();
+        Tap(2, 1);
         Tap(2, 1);
         Host.Wait(0.3f);
         Assert.Contains("Block block 780,1152 흔들림", Shown("Block"));
@@ -241,6 +245,14 @@ public class GameTests
         Assert.Equal(3, Shown("Heart").Count);
         Assert.Equal(2, Shown("Block").Count);
         Assert.Equal("5,4,1", Hand());
+
+        Tap(2, 0);
+        Host.Wait(0.5f);
+        Host.Click(1000, 1840);
+        Host.Wait(3);
+        Assert.Equal("5,4,1", Hand());
+        Break(2, 0);
+        Assert.Equal("1,2,6", Hand());
     }
 
     [Fact]
