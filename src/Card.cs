@@ -20,7 +20,7 @@ public class Card : MonoBehaviour
         sr = GetComponent<SpriteRenderer>();
         sr.sprite = Global.resLoadSprite(string.Format("ImgGame/card{0}", num));
 
-        sr.GetComponent<Renderer>().sortingOrder = 5;
+        sr.sortingOrder = 5;
     }
 
     void Awake()

@@ -12,7 +12,7 @@ public class Condition : MonoBehaviour
         sr = GetComponent<SpriteRenderer>();
         sr.sprite = Global.resLoadSprite(string.Format("ImgGame/n{0}", num));
 
-        sr.GetComponent<Renderer>().sortingOrder = 5;
+        sr.sortingOrder = 5;
     }
 
     void Start()

@@ -26,9 +26,9 @@ public class DlgMsg : MonoBehaviour
     {
         g = this;
         // The children are found by path, so renaming them breaks Awake.
-        imgBg = transform.Find("Panel" + "/" + "imgBg").gameObject.GetComponent<Image>();
-        btnYes = transform.Find("Panel" + "/" + "btnYes").gameObject.GetComponent<Button>();
-        btnNo = transform.Find("Panel" + "/" + "btnNo").gameObject.GetComponent<Button>();
+        imgBg = transform.Find("Panel/imgBg").GetComponent<Image>();
+        btnYes = transform.Find("Panel/btnYes").GetComponent<Button>();
+        btnNo = transform.Find("Panel/btnNo").GetComponent<Button>();
     }
 
     void Start()

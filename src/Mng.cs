@@ -37,7 +37,7 @@ public class Mng : MonoBehaviour
 
   TouchPhase touchPhase = TouchPhase.Ended;
 
-  UnityEngine.UI.Text txtBalls;
+  Text txtBalls;
 
   public GameObject gameBlock;
   public GameObject gameCard;
@@ -145,7 +145,7 @@ public class Mng : MonoBehaviour
     inBreaking = false;
     loadStage();
   }
-  IEnumerator tutoStep(GameObject gameObj, UnityEngine.Vector4 v4, string msg)
+  IEnumerator tutoStep(GameObject gameObj, Vector4 v4, string msg)
   {
     tutoNext = false;
     pnlTuto.tutoFill(gameObj, v4, msg, true, () =>
@@ -277,7 +277,7 @@ public class Mng : MonoBehaviour
       // A block reacts only once the touch ends, not on every frame it is held.
       if (touch.phase == touchPhase)
       {
-        touchPosWorld = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
+        touchPosWorld = Camera.main.ScreenToWorldPoint(touch.position);
         Vector2 touchPosWorld2D = new Vector2(touchPosWorld.x, touchPosWorld.y);
 
         RaycastHit2D hitInformation = Physics2D.Raycast(touchPosWorld2D, Camera.main.transform.forward);
@@ -378,16 +378,16 @@ public class Mng : MonoBehaviour
     });
     lstCard.Clear();
 
-    imgLevel.GetComponent<Image>().sprite = Global.resLoadSprite($"ImgGame/level{level + 1}");
-    imgStage.GetComponent<Image>().sprite = Global.resLoadSprite($"ImgGame/stages/stage{stage + 1}");
+    imgLevel.sprite = Global.resLoadSprite($"ImgGame/level{level + 1}");
+    imgStage.sprite = Global.resLoadSprite($"ImgGame/stages/stage{stage + 1}");
 
     for (int i = 0; i < 3; i++)
     {
       Vector3 textBalsPos = Global.posClone(txtBalls.transform.position);
       textBalsPos.x = textBalsPos.x - txtBalls.rectTransform.rect.width / 2;
-      Vector3 spawnPosition = UnityEngine.Camera.main.ScreenToWorldPoint(textBalsPos);
+      Vector3 spawnPosition = Camera.main.ScreenToWorldPoint(textBalsPos);
       // Cards start at the left edge of txtBalls and sit one card width apart, with a 0.3 offset.
-      spawnPosition.x = spawnPosition.x + (cardSize.x * i + 1 * 0.3f + cardSize.x / 2);
+      spawnPosition.x = spawnPosition.x + (cardSize.x * i + 0.3f + cardSize.x / 2);
       spawnPosition.z = 0;
 
       var bal = Instantiate(gameCard, spawnPosition, Quaternion.identity);
@@ -455,7 +455,7 @@ public class Mng : MonoBehaviour
     showHeart();
 
     // Progress shows stages done out of stageMax; example: stage 10 of 40 gives 0.25.
-    gaugeScroll.value = ((float)1 / stageMax) * stage;
+    gaugeScroll.value = 1f / stageMax * stage;
     gaugeImage.fillAmount = gaugeScroll.value;
 
     blockClear();
@@ -473,7 +473,7 @@ public class Mng : MonoBehaviour
     int blockCnt = blockList.Count;
     for (int i = 0; i < blockList.Count; i++)
     {
-      var blockObj = UnityEngine.Object.Instantiate(gameBlock, Vector3.zero, Quaternion.identity);
+      var blockObj = Instantiate(gameBlock, Vector3.zero, Quaternion.identity);
       blockObj.SetActive(true);
       var block = blockObj.GetComponent<Block>();
 

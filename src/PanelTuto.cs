@@ -20,7 +20,7 @@ public class PanelTuto : MonoBehaviour, IPointerClickHandler
   Image imgTuto;
   Sprite sprMask;
 
-  UnityEngine.Events.UnityAction onAction;
+  UnityAction onAction;
   bool isScreenClick;
   void Awake()
   {
@@ -29,8 +29,7 @@ public class PanelTuto : MonoBehaviour, IPointerClickHandler
     imgBg = this.GetComponent<Image>();
     gameTxtMsg = GameObject.Find("txtMsg");
     txtMsg = gameTxtMsg.GetComponent<TextMeshProUGUI>();
-    GameObject imgPnlTuto = GameObject.Find("imgTuto");
-    imgTuto = imgPnlTuto.GetComponent<Image>();
+    imgTuto = GameObject.Find("imgTuto").GetComponent<Image>();
   }
 
   // Start is called before the first frame update
@@ -60,7 +59,7 @@ public class PanelTuto : MonoBehaviour, IPointerClickHandler
   {
     this.gameObject.SetActive(false);
   }
-  public void tutoFill(GameObject gobj, Vector4 v4, string msg, bool isScreenClick, UnityEngine.Events.UnityAction onAction)
+  public void tutoFill(GameObject gobj, Vector4 v4, string msg, bool isScreenClick, UnityAction onAction)
   {
     this.onAction = onAction;
     this.isScreenClick = isScreenClick;
@@ -97,7 +96,6 @@ public class PanelTuto : MonoBehaviour, IPointerClickHandler
       var v3 = gobj.transform.position;
       v3 = Camera.main.WorldToScreenPoint(v3);
       var sprRen = gobj.GetComponent<SpriteRenderer>();
-      float ppu = sprRen.sprite.pixelsPerUnit;
       var size = new Vector2(sprRen.sprite.rect.width * canvas.scaleFactor, sprRen.sprite.rect.height * canvas.scaleFactor);
       rc2 = new Rect(v3.x - size.x / 2, v3.y - size.y / 2, size.x, size.y);
     }
