@@ -132,7 +132,7 @@ public class Block : MonoBehaviour
         inClick = false;
     }
 
-    void arrangeBalls()
+    void arrangeCards()
     {
     }
 
@@ -146,14 +146,14 @@ public class Block : MonoBehaviour
     }
 
     /// <summary>
-    /// Every condition value must appear in balls. A repeated condition needs only one match, and
+    /// Every condition value must appear in cards. A repeated condition needs only one match, and
     /// an empty list always passes.
     /// </summary>
-    public bool canBreak(List<int> balls)
+    public bool canBreak(List<int> cards)
     {
         for (int i = 0; i < conditionList.Count; i++)
         {
-            if (!balls.Contains(conditionList[i]))
+            if (!cards.Contains(conditionList[i]))
                 return false;
         }
         return true;

@@ -363,7 +363,7 @@ public class Mng : MonoBehaviour
       lstHeart.Add(h);
     }
   }
-  public void doDisplayBalls()
+  public void doDisplayCards()
   {
     // Cards that slid off the left edge are collected in cardCompleteList and destroyed here along
     // with the held cards.
@@ -383,17 +383,17 @@ public class Mng : MonoBehaviour
 
     for (int i = 0; i < 3; i++)
     {
-      Vector3 textBalsPos = Global.posClone(txtBalls.transform.position);
-      textBalsPos.x = textBalsPos.x - txtBalls.rectTransform.rect.width / 2;
-      Vector3 spawnPosition = Camera.main.ScreenToWorldPoint(textBalsPos);
+      Vector3 txtBallsPos = Global.posClone(txtBalls.transform.position);
+      txtBallsPos.x = txtBallsPos.x - txtBalls.rectTransform.rect.width / 2;
+      Vector3 spawnPosition = Camera.main.ScreenToWorldPoint(txtBallsPos);
       // Cards start at the left edge of txtBalls and sit one card width apart, with a 0.3 offset.
       spawnPosition.x = spawnPosition.x + (cardSize.x * i + 0.3f + cardSize.x / 2);
       spawnPosition.z = 0;
 
-      var bal = Instantiate(gameCard, spawnPosition, Quaternion.identity);
-      bal.SetActive(true);
-      bal.GetComponent<Card>().init(resultList[i]);
-      lstCard.Add(bal.GetComponent<Card>());
+      var cardObj = Instantiate(gameCard, spawnPosition, Quaternion.identity);
+      cardObj.SetActive(true);
+      cardObj.GetComponent<Card>().init(resultList[i]);
+      lstCard.Add(cardObj.GetComponent<Card>());
     }
 
     var curve = gameCurve.GetComponent<BezierCurve>();
@@ -415,28 +415,28 @@ public class Mng : MonoBehaviour
   /// </summary>
   public Vector3 blockPos(int cnt, int pos)
   {
-    int v = (cnt - 1) / horizontalCount + 1;
-    int u = pos / horizontalCount;
-    int c = horizontalCount;
-    if (u == v - 1)
+    int rowCount = (cnt - 1) / horizontalCount + 1;
+    int row = pos / horizontalCount;
+    int inRow = horizontalCount;
+    if (row == rowCount - 1)
     {
-      c = ((cnt - 1) % horizontalCount) + 1;
+      inRow = ((cnt - 1) % horizontalCount) + 1;
     }
 
-    float blockTotalSize = blockSize.x * c;
-    blockTotalSize += blockGap * (c - 1);
+    float blockTotalSize = blockSize.x * inRow;
+    blockTotalSize += blockGap * (inRow - 1);
     float startX = -(blockTotalSize / 2);
-    int h = pos % horizontalCount;
-    float ret = startX + (h * blockSize.x);
-    if (h > 0)
+    int col = pos % horizontalCount;
+    float posX = startX + (col * blockSize.x);
+    if (col > 0)
     {
-      ret += h * blockGap;
+      posX += col * blockGap;
     }
-    ret += blockSize.x / 2;
+    posX += blockSize.x / 2;
     float posY = 1;
     // Each row sits blockSize.y + gap + 0.5 lower than the one above, starting at y 1.
-    posY -= u * (blockSize.y + blockGap + 0.5f);
-    return new Vector3(ret, posY);
+    posY -= row * (blockSize.y + blockGap + 0.5f);
+    return new Vector3(posX, posY);
   }
   bool tutoNext = false;
   bool inBreaking = false;
@@ -484,7 +484,7 @@ public class Mng : MonoBehaviour
 
       this.blockList.Add(block);
     }
-    doDisplayBalls();
+    doDisplayCards();
 
     // The tutorial runs once per scene load, only on the very first stage.
     if (level == 0 && stage == 0 && !isDoneTuto)
@@ -631,7 +631,7 @@ public class Mng : MonoBehaviour
       resultList.RemoveAt(0);
     }
 
-    doDisplayBalls();
+    doDisplayCards();
     if (blockCount() == 0)
     {
       dlgGameOver(true);
